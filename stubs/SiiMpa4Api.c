@@ -15,7 +15,7 @@
 #define MAX_SESSIONS 16
 
 struct session {
-    uint32_t id;                /* 0 when the slot is free */
+    uint32_t id;                /* 0 when the slot is free; a free slot is all zeros */
     uint32_t timeout;
     uint32_t status;
     unsigned char *waiting;     /* the echo that waits for MpRead */
@@ -39,7 +39,6 @@ int MpOpenW(const uint16_t *pszName, uint32_t *pdwSessionId)
         return MP_ERR_PARAM;
     for (int i = 0; i < MAX_SESSIONS; i++) {
         if (sessions[i].id == 0) {
-            memset(&sessions[i], 0, sizeof sessions[i]);
             sessions[i].id = ++lastId;
             *pdwSessionId = sessions[i].id;
             return 0;
